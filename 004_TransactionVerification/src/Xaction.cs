@@ -7,9 +7,7 @@ namespace TransactionVerification
         public string TxnStatus;
         public override string ToString()
         {
-            // The leading space before the comma differs from the ", " separators the base classes
-            // use, so the joined text reads "AuthorizedAmount:x ,TxnStatus:y".
-            return base.ToString() + string.Format(" ,TxnStatus:{0}", TxnStatus);
+            return base.ToString() + string.Format(", TxnStatus:{0}", TxnStatus);
         }
     }
 
