@@ -58,7 +58,7 @@ namespace AutomationProject
 
             // targetDir ends with a separator from GetFullPath, so plain concatenation works here.
             // Other paths add "\\", which gives a doubled separator that Windows tolerates.
-            logFile = targetDir+ "AutomationJob.Log";
+            logFile = targetDir+ "AutomationJob.log";
             try
             {
                 log.Info("Deleting folder structure");
@@ -361,9 +361,7 @@ namespace AutomationProject
                 ProcessStartInfo psi = new ProcessStartInfo(fileName);
                 if (arguments != null)
                 {
-                    // string.Format with no format arguments throws FormatException if the text
-                    // contains a brace, so credentials containing { or } would break this call.
-                    psi.Arguments = string.Format(arguments);
+                    psi.Arguments = arguments;
                 }
                 psi.WorkingDirectory = workingDir;
                 psi.FileName = fileName;
@@ -435,11 +433,12 @@ namespace AutomationProject
                 Attachment resultsData = new Attachment(filename, resultsContentType);
 
 
-                // Sends with the process account's Windows credentials. A missing SMTPServer
-                // setting throws NullReferenceException, which is not caught here.
+                // Sends with the process account's Windows credentials where the runtime has them
+                // (Mono has none). A missing SMTPServer setting throws NullReferenceException,
+                // which is not caught here.
                 using (SmtpClient client = new SmtpClient(ConfigurationManager.AppSettings["SMTPServer"].ToString()))
                 {
-                    client.UseDefaultCredentials = true;
+                    client.UseDefaultCredentials = Type.GetType("Mono.Runtime") == null;
                     MailAddress from = new MailAddress("HeartSIPAutomation@corp.example", "HeartSIPAutomation");
                     MailAddress sendTo = new MailAddress(Email);
                     MailMessage message = new MailMessage(from, sendTo);
@@ -493,8 +492,8 @@ namespace AutomationProject
                     message.Body = body;
                     message.Attachments.Add(resultsData);
 
-                    // logFile is targetDir's AutomationJob.Log, which CopyAutomationJobLog placed
-                    // there. File.Exists is case-insensitive on Windows, so the .log copy matches.
+                    // logFile is targetDir's AutomationJob.log, which CopyAutomationJobLog placed
+                    // there.
                     if (logFile != null && File.Exists(logFile))
                     {
                         System.Net.Mime.ContentType logContentType = new ContentType("text/html");
