@@ -12,6 +12,19 @@ namespace SytaVio
 {
     public partial class ConfigPanelForm : Form
     {
+        private SytaVio sytaVio;
+        private string incrementbyPreviousValue;
+        private string incrementTipbyPreviousValue;
+
+        public ConfigPanelForm(SytaVio sytaVio)
+        {
+            InitializeComponent();
+            this.sytaVio = sytaVio;
+            cbIncrementDecrement.SelectedIndex = cbTipIncDec.SelectedIndex = cbTransactionOption.SelectedIndex = 0;
+            SetToolTip();
+            EnableAutomationControls();
+        }
+
         #region *** Control event actions ***
         /// <summary>
         /// To restrict user from entering "0" base amount
@@ -328,6 +341,20 @@ namespace SytaVio
         private void txtTaxPercentage_Validating(object sender, CancelEventArgs e)
         {
             PercentageValidation(sender);
+        }
+
+        /// <summary>
+        /// A percentage over 100 is refused with a message and the box reset.
+        /// </summary>
+        private void PercentageValidation(object sender)
+        {
+            TextBox textBox = (TextBox)sender;
+            decimal percentage;
+            if (decimal.TryParse(textBox.Text, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-US"), out percentage) && percentage > 100)
+            {
+                MessageBox.Show("The tax percentage cannot be more than 100.");
+                textBox.Text = "0";
+            }
         }
 
         /// <summary>
