@@ -339,11 +339,11 @@ namespace NetworkImpairments
 
         private void InitLogFile()
         {
-            // CodeBase is a file URI. It is trimmed to its directory and then converted to a local
-            // path, so the log sits beside the assembly.
+            // CodeBase is a file URI. It is converted to a local path and then trimmed to its
+            // directory, so the log sits beside the assembly.
             string fullUri = Assembly.GetExecutingAssembly().CodeBase;
-            fullUri = Path.GetDirectoryName(fullUri);
             fullUri = (new Uri(fullUri)).LocalPath;
+            fullUri = Path.GetDirectoryName(fullUri);
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder(fullUri);
             sb.Append("\\NetImpair_Log.txt");
