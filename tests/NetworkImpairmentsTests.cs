@@ -64,6 +64,23 @@ namespace Tests
             Assert.Equal(Numbered("in", inThrough), through.Where(p => p.StartsWith("in")));
         }
 
+        [Theory]
+        [InlineData(NetImpair.TamperOptions.Drop, NetImpair.TamperOptions.Duplicate, new[] { 2 }, new[] { 1, 1, 2 })]
+        [InlineData(NetImpair.TamperOptions.OutOfOrder, NetImpair.TamperOptions.OutOfOrder, new[] { 2, 1 }, new[] { 2, 1 })]
+        public void TwoInstancesEachImpairTheirOwnPacketsWithTheirOwnOption(NetImpair.TamperOptions outOption, NetImpair.TamperOptions inOption, int[] outThrough, int[] inThrough)
+        {
+            NetImpair outbound = new NetImpair(NetImpair.Direction.outbound, outOption) { TargetPercentage = 2, OnceOnly = false };
+            NetImpair inbound = new NetImpair(NetImpair.Direction.inbound, inOption);
+            Assert.True(outbound.Start());
+            Assert.True(inbound.Start());
+            // Both instances hold their first packet before the second ones come.
+            List<string> through = Send("out 1", "in 1").Concat(Send("out 2", "in 2")).ToList();
+            outbound.Stop();
+            inbound.Stop();
+            Assert.Equal(Numbered("out", outThrough), through.Where(p => p.StartsWith("out")));
+            Assert.Equal(Numbered("in", inThrough), through.Where(p => p.StartsWith("in")));
+        }
+
         [Fact]
         public void OnceOnlyHitsJustTheNextPacketAndAfterStopNothingIsDiverted()
         {

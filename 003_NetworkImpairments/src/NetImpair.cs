@@ -59,10 +59,9 @@ namespace NetworkImpairments
         #region Member Variables
 
         /// <summary>
-        /// Static holding buffer for one deferred out-of-order packet; it is shared across all
-        /// instances.
+        /// Holding buffer for one deferred out-of-order packet of this instance.
         /// </summary>
-        private static WinDivertBuffer _tmpwdBuffer = new WinDivertBuffer(MAX_PACKETSIZE);
+        private WinDivertBuffer _tmpwdBuffer = new WinDivertBuffer(MAX_PACKETSIZE);
 
         private bool _bTempBuffer = false;
         private UInt32 _tmpwdLen = 0;
@@ -364,7 +363,7 @@ namespace NetworkImpairments
         }
 
         private delegate void ImpairHandler(ref WinDivertParseResult wdResult);
-        private static ImpairHandler _handler;
+        private ImpairHandler _handler;
 
         private void Tamper(ref WinDivertParseResult wdResult)
         {
@@ -398,8 +397,8 @@ namespace NetworkImpairments
             int rnd = _rnd.Next(1, _impPct);
 
             bRet = _pktCount % rnd == 0; // every impPct packets
-            // A pending OnceOnly is consumed here and forces a miss.
-            if (_OnceOnly == true) { _OnceOnly = false; bRet = false; }
+            // A OnceOnly set after the loop's check forces a miss here and is left for the next packet.
+            if (_OnceOnly == true) { bRet = false; }
 
             Log(string.Format(":rnd ={0} :pktCount={1}", rnd, _pktCount));
             return bRet;
@@ -431,14 +430,16 @@ namespace NetworkImpairments
                     string errorMessage = new Win32Exception(Marshal.GetLastWin32Error()).Message;
                     Log(string.Format("WinDivertRecv errorMessage = {0}.", errorMessage));
                     bForever = false;   // something fatal has happened. kill thread and see error.
+                    break;              // the buffer still holds the previous packet
                 }
 
                 // catch int overflow so we dont have negative pktcounts
                 if (_pktCount++ >= Int32.MaxValue) _pktCount = PKT_COUNT_START;
 
                 // OnceOnly forces a hit on this packet. It is cleared at the bottom of the loop,
-                // so it applies to one packet only.
-                if (_OnceOnly == true)
+                // so it applies to one packet only; one set after this check waits for the next.
+                bool bOnceOnly = _OnceOnly;
+                if (bOnceOnly == true)
                 {
                     _bChance = true;
                 }
@@ -531,7 +532,7 @@ namespace NetworkImpairments
                 }
 
                 // hacky reset
-                _OnceOnly = false;
+                if (bOnceOnly == true) _OnceOnly = false;
 
             } while (bForever);
         }

@@ -15,9 +15,10 @@ namespace NetworkImpairments
             // NetConnectionStatus=2 limits the search to adapters that are currently connected, so
             // disconnected adapters are never touched.
             SelectQuery q = new SelectQuery("Win32_NetworkAdapter", "NetConnectionStatus=2");
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(q);
-
-            foreach (ManagementObject mo in searcher.Get())
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(q))
+            using (ManagementObjectCollection adapters = searcher.Get())
+            foreach (ManagementObject mo in adapters)
+            using (mo)
             {
                 ROOT.CIMV2.Win32.NetworkAdapter adapter = new ROOT.CIMV2.Win32.NetworkAdapter(mo);
                 // Only Ethernet 802.3 adapters are cycled; wireless and other adapter types are
@@ -26,12 +27,17 @@ namespace NetworkImpairments
                 {
                     try
                     {
-                        adapter.Disable();
+                        uint result = adapter.Disable();
+                        if (result != 0)
+                        {
+                            throw new Exception("Disabling the adapter failed with " + result);
+                        }
                         Thread.Sleep(disconnectTime);
                     }
                     catch (Exception ex)
                     {
                         System.Diagnostics.Debug.WriteLine(ex.Message);
+                        throw;
                     }
                     finally
                     {

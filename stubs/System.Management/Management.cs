@@ -4,6 +4,7 @@
 // its own, never on the machine's own adapters.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -23,7 +24,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : Component
     {
         private readonly SelectQuery query;
 
@@ -32,7 +33,7 @@ namespace System.Management
             this.query = query;
         }
 
-        public IEnumerable<ManagementObject> Get()
+        public ManagementObjectCollection Get()
         {
             if (query.ClassName != "Win32_NetworkAdapter")
             {
@@ -40,13 +41,24 @@ namespace System.Management
             }
             string[][] conditions = (query.Condition ?? "").Split(new[] { " AND ", " and " }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(c => c.Split('=').Select(s => s.Trim().Trim('\'', '"')).ToArray()).ToArray();
-            return Directory.GetDirectories("/sys/class/net").OrderBy(d => d).Select(d => new ManagementObject(Path.GetFileName(d)))
-                .Where(mo => conditions.All(c => Convert.ToString(mo[c[0]]) == c[1])).ToList();
+            ManagementObjectCollection found = new ManagementObjectCollection();
+            found.AddRange(Directory.GetDirectories("/sys/class/net").OrderBy(d => d).Select(d => new ManagementObject(Path.GetFileName(d)))
+                .Where(mo => conditions.All(c => Convert.ToString(mo[c[0]]) == c[1])));
+            return found;
+        }
+    }
+
+    /// <summary>What a search found; disposing it lets go of the objects.</summary>
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public void Dispose()
+        {
+            Clear();
         }
     }
 
     /// <summary>One Win32_NetworkAdapter: a link of this machine.</summary>
-    public class ManagementObject
+    public class ManagementObject : Component
     {
         private readonly string link;
 
