@@ -130,6 +130,20 @@ namespace Tests
             Assert.False(Directory.Exists(Path.Combine(ws.Root, "GIT")));
         }
 
+        [Fact]
+        public void AMirageThatHasAlreadyExitedIsPassedOverAndGitIsStillWiped()
+        {
+            Workspace ws = new Workspace("mirageexited");
+            // A simulator that ends at once, so no request is answered.
+            File.WriteAllText(Path.Combine(ws.Root, "Mirage.exe"), "#!/bin/sh\nexit 0\n");
+
+            ws.RunJob();
+
+            Assert.Contains("Total Testcases Response Missed:  4 ", Encoding.UTF8.GetString(Parts(Assert.Single(smtp.MailTo(ws.Email)))[0].Item2));
+            Assert.Contains("Closing Mirage", ws.Log);
+            Assert.False(Directory.Exists(Path.Combine(ws.Root, "GIT")));
+        }
+
         private static readonly Type program = Assembly.Load("AutomationProject").GetType("AutomationProject.Program");
 
         private static object Call(string method, params object[] args)

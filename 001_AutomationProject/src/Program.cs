@@ -130,17 +130,20 @@ namespace AutomationProject
             catch (Exception e)
             {
                 log.Error("Exception Occurred :" + e.Message +","+e.StackTrace.ToString());
-                
+                Environment.ExitCode = 1;
             }
             finally
             {
                 // mirageProc stays null unless RunMirage was reached, so an early failure skips
-                // the shutdown. Kill throws if the simulator has already exited, and that
-                // exception would skip the final cleanup.
+                // the shutdown. Kill is skipped if the simulator has already exited, where it
+                // would throw and skip the final cleanup.
                 if (mirageProc != null)
                 {
                     log.Info("Closing Mirage");
-                    mirageProc.Kill();
+                    if (!mirageProc.HasExited)
+                    {
+                        mirageProc.Kill();
+                    }
                     mirageProc.WaitForExit();
                     Int32 exitCode = mirageProc.ExitCode;
                     log.Info("Exit code:" + exitCode);
@@ -351,8 +354,8 @@ namespace AutomationProject
         }
 
         /// <summary>
-        /// Runs a program or batch file in workingDir and blocks until it exits. Only a positive
-        /// exit code counts as failure; negative codes pass.
+        /// Runs a program or batch file in workingDir and blocks until it exits. Any non-zero exit
+        /// code counts as failure.
         /// </summary>
         private static void ExecuteBatFile(string fileName, string workingDir, string arguments = null)
         {
@@ -372,7 +375,7 @@ namespace AutomationProject
                 {
                     batchFileRunner.WaitForExit();
                     log.Info("Process Exit Code:" + batchFileRunner.ExitCode);
-                    if(batchFileRunner.ExitCode > 0)
+                    if(batchFileRunner.ExitCode != 0)
                     {
                         throw new Exception(fileName + " failed to execute");
                     }
@@ -430,78 +433,79 @@ namespace AutomationProject
             try
             {
                 System.Net.Mime.ContentType resultsContentType = new ContentType("application/zip");
-                Attachment resultsData = new Attachment(filename, resultsContentType);
-
 
                 // Sends with the process account's Windows credentials where the runtime has them
                 // (Mono has none). A missing SMTPServer setting throws NullReferenceException,
-                // which is not caught here.
+                // which is not caught here. Disposing the message releases its attachments' files.
+                using (Attachment resultsData = new Attachment(filename, resultsContentType))
                 using (SmtpClient client = new SmtpClient(ConfigurationManager.AppSettings["SMTPServer"].ToString()))
                 {
                     client.UseDefaultCredentials = Type.GetType("Mono.Runtime") == null;
                     MailAddress from = new MailAddress("HeartSIPAutomation@corp.example", "HeartSIPAutomation");
                     MailAddress sendTo = new MailAddress(Email);
-                    MailMessage message = new MailMessage(from, sendTo);
-                    message.Subject = "HeartSIP Automation Results";
-                    message.SubjectEncoding = System.Text.Encoding.UTF8;
-                    message.BodyEncoding = System.Text.Encoding.UTF8;
-                    message.IsBodyHtml = true;
+                    using (MailMessage message = new MailMessage(from, sendTo))
+                    {
+                        message.Subject = "HeartSIP Automation Results";
+                        message.SubjectEncoding = System.Text.Encoding.UTF8;
+                        message.BodyEncoding = System.Text.Encoding.UTF8;
+                        message.IsBodyHtml = true;
 
-                    string body = @"<html>
+                        string body = @"<html>
                       <body>
                       <p>HeartSIP Automation Job completed Successfully.</p>
                       <p><b><u>Automation Results:</u></b><br><br></p>";
 
-                    // One block is written per result subfolder. An empty list produces the "no
-                    // results" text instead. The heading always reports success, even when tests
-                    // failed.
-                    if (testcaseCountList != null && testcaseCountList.Count() > 0)
-                    {
-                        foreach (var tuple in testcaseCountList)
+                        // One block is written per result subfolder. An empty list produces the "no
+                        // results" text instead. The heading always reports success, even when tests
+                        // failed.
+                        if (testcaseCountList != null && testcaseCountList.Count() > 0)
                         {
-                            log.Debug(tuple.Item1);
-                            log.Debug("Automation Completion time: " + tuple.Item2);
-                            log.Debug("FolderName: " + tuple.Item3);
-                            log.Debug("Total Testcases Executed: " + tuple.Item4);
-                            log.Debug("Total Testcases Passed: " + tuple.Item5);
-                            log.Debug("Total Testcases Failed: " + tuple.Item6);
-                            log.Debug("Total Testcases Response Missed: " + tuple.Item7);
+                            foreach (var tuple in testcaseCountList)
+                            {
+                                log.Debug(tuple.Item1);
+                                log.Debug("Automation Completion time: " + tuple.Item2);
+                                log.Debug("FolderName: " + tuple.Item3);
+                                log.Debug("Total Testcases Executed: " + tuple.Item4);
+                                log.Debug("Total Testcases Passed: " + tuple.Item5);
+                                log.Debug("Total Testcases Failed: " + tuple.Item6);
+                                log.Debug("Total Testcases Response Missed: " + tuple.Item7);
 
-                            // The tuple fields hold input file name, completion time, folder,
-                            // executed, passed, failed and response missed, in that order.
-                            body=body+ "<p><b><u>" + tuple.Item1 + "</u></b></br>" + "<p>Automation Completion time:  " + tuple.Item2 + " </br>"
-                                + "<p>FolderName:  " + tuple.Item3 + " </br>"
-                                + "<p>Total Testcases Executed:  " + tuple.Item4 + " </br>"
-                                + "<p>Total Testcases Passed:  " + tuple.Item5 + " </br>"
-                                + "<p>Total Testcases Failed:  " + tuple.Item6 + " </br>"
-                                + "<p>Total Testcases Response Missed:  " + tuple.Item7 + " </br></br></p>";
+                                // The tuple fields hold input file name, completion time, folder,
+                                // executed, passed, failed and response missed, in that order.
+                                body=body+ "<p><b><u>" + tuple.Item1 + "</u></b></br>" + "<p>Automation Completion time:  " + tuple.Item2 + " </br>"
+                                    + "<p>FolderName:  " + tuple.Item3 + " </br>"
+                                    + "<p>Total Testcases Executed:  " + tuple.Item4 + " </br>"
+                                    + "<p>Total Testcases Passed:  " + tuple.Item5 + " </br>"
+                                    + "<p>Total Testcases Failed:  " + tuple.Item6 + " </br>"
+                                    + "<p>Total Testcases Response Missed:  " + tuple.Item7 + " </br></br></p>";
 
 
+                            }
                         }
-                    }
-                    else
-                    {
-                        body = body + "<p>SytaVio Automation did not generate any results<\\br></p>";
-                    }
-                    body = body + "<p></br></p>"
-                                + "<p>Regards,<br>Automation Job</br></p>" +
-                             @"
+                        else
+                        {
+                            body = body + "<p>SytaVio Automation did not generate any results<\\br></p>";
+                        }
+                        body = body + "<p></br></p>"
+                                    + "<p>Regards,<br>Automation Job</br></p>" +
+                                 @"
                       </ body >
                       </ html >
                      ";
-                    message.Body = body;
-                    message.Attachments.Add(resultsData);
+                        message.Body = body;
+                        message.Attachments.Add(resultsData);
 
-                    // logFile is targetDir's AutomationJob.log, which CopyAutomationJobLog placed
-                    // there.
-                    if (logFile != null && File.Exists(logFile))
-                    {
-                        System.Net.Mime.ContentType logContentType = new ContentType("text/html");
-                        Attachment logData = new Attachment(logFile, logContentType);
-                        message.Attachments.Add(logData);
+                        // logFile is targetDir's AutomationJob.log, which CopyAutomationJobLog placed
+                        // there.
+                        if (logFile != null && File.Exists(logFile))
+                        {
+                            System.Net.Mime.ContentType logContentType = new ContentType("text/html");
+                            Attachment logData = new Attachment(logFile, logContentType);
+                            message.Attachments.Add(logData);
+                        }
+
+                        client.Send(message);
                     }
-
-                    client.Send(message);
 
 
                 }
