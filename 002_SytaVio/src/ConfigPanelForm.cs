@@ -206,10 +206,12 @@ namespace SytaVio
         /// <param name="e"></param>
         private void btnAutomationResultPath_Click(object sender, EventArgs e)
         {
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
-            if (dialog.ShowDialog() == DialogResult.OK)
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
-                txtAutomationResultPath.Text = dialog.SelectedPath;
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    txtAutomationResultPath.Text = dialog.SelectedPath;
+                }
             }
         }
 
