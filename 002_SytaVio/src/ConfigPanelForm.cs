@@ -138,9 +138,9 @@ namespace SytaVio
         private void txtIteration_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            // Only digits and backspace (character code 8) get through. Separators and "$" are
+            // Only digits and backspace get through. Separators and "$" are
             // added by the TextChanged formatting.
-            if (!Char.IsDigit(ch) && ch != 8)   
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)   
                 e.Handled = true;
         }
 
@@ -171,7 +171,7 @@ namespace SytaVio
         private void txtBaseAmount_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            if (!Char.IsDigit(ch) && ch != 8)
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)
                 e.Handled = true;
         }
 
@@ -183,7 +183,7 @@ namespace SytaVio
         private void txtIncrementValue_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            if (!Char.IsDigit(ch) && ch != 8)
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)
                 e.Handled = true;
         }
 
@@ -261,7 +261,7 @@ namespace SytaVio
         private void txtStartValue_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            if (!Char.IsDigit(ch) && ch != 8)
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)
                 e.Handled = true;
         }
 
@@ -273,7 +273,7 @@ namespace SytaVio
         private void txtEndValue_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            if (!Char.IsDigit(ch) && ch != 8)
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)
                 e.Handled = true;
         }
 
@@ -299,7 +299,7 @@ namespace SytaVio
             // their own state.
             foreach (Control control in pnlAutomation.Controls)
             {
-                control.Enabled = (chkEnableAutomation.Checked) ? true : false;
+                control.Enabled = chkEnableAutomation.Checked;
             }
             // This runs after the blanket enable above, which would otherwise turn the increment
             // boxes on while their combo shows "Select".
@@ -417,7 +417,7 @@ namespace SytaVio
         private void txtAutomationTipAmount_KeyPress(object sender, KeyPressEventArgs e)
         {
             char ch = e.KeyChar;
-            if (!Char.IsDigit(ch) && ch != 8)
+            if (!Char.IsDigit(ch) && ch != (char)Keys.Back)
                 e.Handled = true;
         }
 
