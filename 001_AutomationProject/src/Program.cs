@@ -177,7 +177,7 @@ namespace AutomationProject
                 // because Directory.Delete with recursion throws on read-only files and would
                 // abort the whole cleanup.
                 string gitObjectString = @"\.git\objects\pack";
-                string relDebugDirOriginalString = @"\bin\Release\x86";
+                string releaseDirString = @"\bin\Release\x86";
                 Thread.Sleep(10000);
                 if (Directory.Exists(POSLibsDir+@"\POSLibs"))
                 {
@@ -209,9 +209,9 @@ namespace AutomationProject
                     // WinDivert64.sys is moved out to targetDir before the SytaVio tree is
                     // deleted. The driver file can still be locked by a loaded driver, so it is
                     // parked outside the tree rather than deleted with it.
-                    if (Directory.Exists(POSAppsDir + @"\SytaVio" + relDebugDirOriginalString) && File.Exists(POSAppsDir + @"\SytaVio" + relDebugDirOriginalString + @"\WinDivert64.sys"))
+                    if (Directory.Exists(POSAppsDir + @"\SytaVio" + releaseDirString) && File.Exists(POSAppsDir + @"\SytaVio" + releaseDirString + @"\WinDivert64.sys"))
                     {
-                        string fileSource = POSAppsDir + @"\SytaVio" + relDebugDirOriginalString + @"\WinDivert64.sys";
+                        string fileSource = POSAppsDir + @"\SytaVio" + releaseDirString + @"\WinDivert64.sys";
                         try
                         {
                             if (File.Exists(targetDir + @"\WinDivert64.sys"))
@@ -224,11 +224,11 @@ namespace AutomationProject
                         catch (Exception)
                         {
                             log.Warn("Unable to delete WinDivert64.sys file from: " + targetDir + @"\WinDivert64.sys");
-                            File.Delete(POSAppsDir + @"\SytaVio" + relDebugDirOriginalString + @"\WinDivert64.sys");
-                            log.Debug("Deleted WinDivert64.sys file from: " + POSAppsDir + @"\SytaVio" + relDebugDirOriginalString + @"\WinDivert64.sys");
+                            File.Delete(POSAppsDir + @"\SytaVio" + releaseDirString + @"\WinDivert64.sys");
+                            log.Debug("Deleted WinDivert64.sys file from: " + POSAppsDir + @"\SytaVio" + releaseDirString + @"\WinDivert64.sys");
                         }
 
-                        if (File.Exists(POSAppsDir + @"\SytaVio" + relDebugDirOriginalString + @"\WinDivert64.sys"))
+                        if (File.Exists(POSAppsDir + @"\SytaVio" + releaseDirString + @"\WinDivert64.sys"))
                         {
                             File.Move(fileSource, targetDir + @"\WinDivert64.sys");
                         }
@@ -271,14 +271,14 @@ namespace AutomationProject
                     // Subversion stores pristine copies read-only in hashed subfolders under
                     // .svn\pristine, so they are cleared one folder level deep before the
                     // recursive delete.
-                    string pristineFile = @"\.svn\pristine";
+                    string pristineFolder = @"\.svn\pristine";
 
-                    if (Directory.Exists(POSToolsUtilitiesDir + @"\PromptFileGenerator" + pristineFile))
+                    if (Directory.Exists(POSToolsUtilitiesDir + @"\PromptFileGenerator" + pristineFolder))
                     {
-                        var prsitFileDirs = Directory.GetDirectories(POSToolsUtilitiesDir + @"\PromptFileGenerator" + pristineFile);
-                        foreach (var prsitDir in prsitFileDirs)
+                        var pristineDirs = Directory.GetDirectories(POSToolsUtilitiesDir + @"\PromptFileGenerator" + pristineFolder);
+                        foreach (var pristineDir in pristineDirs)
                         {
-                            foreach (var svnFile in Directory.GetFiles(prsitDir))
+                            foreach (var svnFile in Directory.GetFiles(pristineDir))
                             {
                                 File.SetAttributes(svnFile,FileAttributes.Normal);
                                 File.Delete(svnFile);
@@ -700,28 +700,28 @@ namespace AutomationProject
                             let split = line.Split(new[] { '=' }, 2)
                             select new { Key = split[0], Value = split[1] };
 
-                var myDictionary = lines.ToDictionary(
+                var configValues = lines.ToDictionary(
                     line => line.Key,
                     line => line.Value);
 
-                if (myDictionary.ContainsKey("UserName"))
+                if (configValues.ContainsKey("UserName"))
                 {
-                    UserName = myDictionary["UserName"];
+                    UserName = configValues["UserName"];
                 }
 
-                if (myDictionary.ContainsKey("Password"))
+                if (configValues.ContainsKey("Password"))
                 {
-                    Password = myDictionary["Password"];
+                    Password = configValues["Password"];
                 }
 
-                if (myDictionary.ContainsKey("SVNURL"))
+                if (configValues.ContainsKey("SVNURL"))
                 {
-                    SVNURL = myDictionary["SVNURL"];
+                    SVNURL = configValues["SVNURL"];
                 }
 
-                if (myDictionary.ContainsKey("Email"))
+                if (configValues.ContainsKey("Email"))
                 {
-                    Email = myDictionary["Email"];
+                    Email = configValues["Email"];
                 }
 
                 // User, password and SVN URL are required. An empty value counts as present here.
